@@ -1,7 +1,9 @@
 /*
- * Applies process-wide Windows Forms settings: visual styles, GDI text rendering by default, and
- * system-aware DPI. These must run before any window is created.
+ * Applies process-wide Windows Forms settings: visual styles and GDI text rendering by default;
+ * system-aware DPI is declared in app.manifest. These must run before any window is created.
+ * Main applies them and runs the progress window.
  */
+using System;
 using System.Windows.Forms;
 
 namespace UpdateHelper
@@ -15,7 +17,16 @@ namespace UpdateHelper
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.SetHighDpiMode(HighDpiMode.SystemAware);
+        }
+    }
+
+    static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            ApplicationConfiguration.Initialize();
+            Application.Run(new FormMain());
         }
     }
 }
