@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Threading;
 using System.Web.Script.Serialization;
 
 class UpdateHelper{
@@ -20,8 +21,9 @@ class UpdateHelper{
    var serializer=new JavaScriptSerializer();
    try{
      // A missing process makes GetProcessById throw ArgumentException, which counts as already
-     // closed; a process still running after 60 seconds aborts before any file is touched.
-     try{Process running=Process.GetProcessById(int.Parse(args[2]));if(!running.WaitForExit(60000))throw new Exception("Application still running");}catch(ArgumentException){}
+     // closed; a process still running after 60 seconds aborts before any file is touched. HasExited
+     // is polled because Mono can't wait on a process that it did not start.
+     try{Process running=Process.GetProcessById(int.Parse(args[2]));if(!SpinWait.SpinUntil(()=>running.HasExited,60000))throw new Exception("Application still running");}catch(ArgumentException){}
      var manifest=serializer.Deserialize<Dictionary<string,object>>(File.ReadAllText(Path.Combine(target,"app_install.json")));
      var files=(Dictionary<string,object>)manifest["files"];
      // Every entry is checked against both folders and its hash before anything is backed up, so a
