@@ -55,7 +55,7 @@ public sealed class Programs : IDisposable
         return Process.Start(info)!;
     }
 
-    /// <summary>Runs the program to its end and returns its exit code and standard output.</summary>
+    /// <summary>Runs the program to its end and returns its exit code and its standard output and error.</summary>
     public (int Code, string Output) Run(string program, params string[] args)
     {
         using var process = Start(program, args);
@@ -66,7 +66,6 @@ public sealed class Programs : IDisposable
             process.Kill(true);
             Assert.Fail("still running after 60 s: " + string.Join(" ", args));
         }
-        process.WaitForExit();
         return (process.ExitCode, output.Result + errors.Result);
     }
 
