@@ -16,7 +16,7 @@ class UpdateHelper{
  static string Safe(string root, string relative){if(relative.Contains("\\")||relative.Contains(":")||relative.Split('/').Any(p=>p==".."||p.EndsWith(".")||p.EndsWith(" ")))throw new Exception("Invalid path");string first=relative.Split('/')[0];string[] protectedPaths=new[]{"BibleProjector.exe","Библия.exe","UpdateHelper.exe","service.json","app_install.json","README.txt","_internal","modules","assets","default_stream"};if(!protectedPaths.Contains(first))throw new Exception("Protected path");string full=Path.GetFullPath(Path.Combine(root,relative.Replace('/',Path.DirectorySeparatorChar)));if(!full.StartsWith(root+Path.DirectorySeparatorChar,StringComparison.OrdinalIgnoreCase))throw new Exception("Outside installation");var directory=Path.GetDirectoryName(full);while(directory!=null && directory.StartsWith(root,StringComparison.OrdinalIgnoreCase)){if(Directory.Exists(directory) && (File.GetAttributes(directory)&FileAttributes.ReparsePoint)!=0)throw new Exception("Linked directory");directory=Path.GetDirectoryName(directory);}return full;}
  static int Main(string[] args){
    if(args.Length!=4)return 2;
-   string target=Path.GetFullPath(args[0]),parent=Path.GetFullPath(args[1]).TrimEnd('\\'),resultPath=args[3],rollback=Path.Combine(Path.GetDirectoryName(target),"rollback");
+   string target=Path.GetFullPath(args[0]).TrimEnd(Path.DirectorySeparatorChar),parent=Path.GetFullPath(args[1]).TrimEnd(Path.DirectorySeparatorChar),resultPath=args[3],rollback=Path.Combine(Path.GetDirectoryName(target),"rollback");
    var copied=new List<string>();var previous=new HashSet<string>();
    var serializer=new JavaScriptSerializer();
    try{

@@ -21,21 +21,23 @@ public sealed class InstallerTests : IDisposable
         programs.Write("staging/app_install.json", JsonSerializer.Serialize(new { files = hashes }));
     }
 
-    (int Code, JsonElement Result) Install(int pid = int.MaxValue)
+    (int Code, JsonElement Result) Install(int pid = int.MaxValue, string folderEnd = "")
     {
-        var (code, output) = programs.Run(Programs.Installer, programs.PathOf("staging"), programs.PathOf("install"), pid.ToString(), programs.PathOf("out/result.json"));
+        var (code, output) = programs.Run(Programs.Installer, programs.PathOf("staging") + folderEnd, programs.PathOf("install") + folderEnd, pid.ToString(), programs.PathOf("out/result.json"));
         Assert.True(File.Exists(programs.PathOf("out/result.json")), output);
         return (code, JsonDocument.Parse(programs.Read("out/result.json")).RootElement);
     }
 
-    [Fact]
-    public void GoodUpdateReplacesFilesKeepsBackupAndStartsMainProgram()
+    [Theory]
+    [InlineData("")]
+    [InlineData("/")]
+    public void GoodUpdateReplacesFilesKeepsBackupAndStartsMainProgram(string folderEnd)
     {
         programs.Write("install/README.txt", "old readme");
         programs.CopyMainProgram("install/BibleProjector.exe");
         Stage(("modules/a.dll", "module"), ("README.txt", "new readme"));
 
-        var (code, result) = Install();
+        var (code, result) = Install(folderEnd: folderEnd);
 
         Assert.Equal(0, code);
         Assert.True(result.GetProperty("ok").GetBoolean());
