@@ -417,10 +417,8 @@ namespace UpdateHelper
                 }
                 catch (IOException ex)
                 {
-                    // 文件被占用时标记为失败
-                    failedFiles.Add(relativePath);
-                    // On IOException the file is recorded, and one more copy is attempted after
-                    // 100 ms; a retry failure is ignored.
+                    // On IOException one more copy is attempted after 100 ms; the file is recorded
+                    // only when that retry fails too.
                     await Task.Delay(100);
 
                     // 再次尝试
@@ -431,7 +429,8 @@ namespace UpdateHelper
                     }
                     catch
                     {
-                        // 忽略重试失败
+                        // 文件被占用时标记为失败
+                        failedFiles.Add(relativePath);
                     }
                 }
                 catch (Exception ex)
@@ -444,11 +443,12 @@ namespace UpdateHelper
             // 记录失败的文件
             if (failedFiles.Count > 0)
             {
-                // Failures go to a separate temp log; the update still continues to the launch and
-                // completion steps.
+                // Failures go to a separate temp log, then the update fails, so the program is not
+                // launched and the source folder is kept.
                 string logPath = Path.Combine(Path.GetTempPath(), "UpdateHelper_CopyFailures.log");
                 File.AppendAllText(logPath, $"[{DateTime.Now:yyyy-MM-dd HH:mm:ss}] 复制失败的文件:\n");
                 File.AppendAllText(logPath, string.Join("\n", failedFiles) + "\n\n");
+                throw new IOException($"部分文件复制失败 ({failedFiles.Count}/{totalFiles})，详见 {logPath}");
             }
         }
 
@@ -508,7 +508,7 @@ namespace UpdateHelper
                 Process.Start(new ProcessStartInfo
                 {
                     FileName = "cmd.exe",
-                    Arguments = $"/C start /B {batchFile}",
+                    Arguments = $"/C start \"\" /B \"{batchFile}\"",
                     WindowStyle = ProcessWindowStyle.Hidden,
                     CreateNoWindow = true
                 });

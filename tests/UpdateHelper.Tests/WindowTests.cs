@@ -34,7 +34,7 @@ public sealed class WindowTests : IDisposable
         Assert.Empty(Directory.GetDirectories(programs.PathOf("tmp"), "extract_*"));
         Assert.Equal("started a b", programs.WaitFor("target/started.log").Trim());
         var batch = programs.PathOf("tmp/delete_me.bat");
-        Assert.Contains("/C start /B " + batch, output);
+        Assert.Contains("/C start  /B " + batch, output);
         Assert.Equal(2, File.ReadAllLines(batch).Count(line => line.StartsWith("del /f /q ")));
         Assert.Contains($"del /f /q \"{batch}\"", output);
     }
@@ -74,11 +74,16 @@ public sealed class WindowTests : IDisposable
     [InlineData("ZIP文件不存在")]
     [InlineData("ZIP文件已损坏或格式不正确")]
     [InlineData("ZIP条目路径无效")]
+    [InlineData("部分文件复制失败")]
     public void FailureIsLoggedAndWindowStaysOpen(string message)
     {
         programs.Write("target/a.txt", "old");
         programs.Write("notzip.zip", "plain text");
         Zip("climbs.zip", ("a.txt", "new"), ("../escaped.txt", "out"));
+        // A folder where the update has a file; Mono copies a file into a folder of its name, so
+        // that folder holds one more.
+        programs.Write("source/b.txt", "new");
+        Directory.CreateDirectory(programs.PathOf("target/b.txt/b.txt"));
         var target = new[] { "--target", programs.PathOf("target") };
         string[] args = message switch
         {
@@ -86,6 +91,7 @@ public sealed class WindowTests : IDisposable
             "未指定更新源" => target,
             "ZIP文件不存在" => [.. target, "--zip", programs.PathOf("missing.zip")],
             "ZIP文件已损坏或格式不正确" => [.. target, "--zip", programs.PathOf("notzip.zip")],
+            "部分文件复制失败" => [.. target, "--source", programs.PathOf("source")],
             _ => [.. target, "--zip", programs.PathOf("climbs.zip")],
         };
         var before = programs.Snapshot("target");
@@ -102,6 +108,7 @@ public sealed class WindowTests : IDisposable
         }
         Assert.Equal(before, programs.Snapshot("target"));
         Assert.False(File.Exists(programs.PathOf("tmp/escaped.txt")));
+        Assert.True(File.Exists(programs.PathOf("source/b.txt")));
     }
 
     [Fact]
