@@ -415,7 +415,7 @@ namespace UpdateHelper
                     // 小延迟减少系统压力
                     await Task.Delay(10);
                 }
-                catch (IOException ex)
+                catch (IOException)
                 {
                     // On IOException one more copy is attempted after 100 ms; the file is recorded
                     // only when that retry fails too.
